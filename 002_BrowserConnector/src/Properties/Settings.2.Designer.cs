@@ -1,0 +1,86 @@
+namespace BrowserConnector.Properties {
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "9.0.0.0")]
+    public sealed class Settings : global::System.Configuration.ApplicationSettingsBase {
+        
+        private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
+        
+        public static Settings Default {
+            get {
+                return defaultInstance;
+            }
+        }
+        
+        [global::System.Configuration.DefaultSettingValueAttribute("http://localhost:11000")]
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        public string AdapterUrl {
+            get {
+                return ((string)(this["AdapterUrl"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("5000")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        public uint AdapterExitWaitTime {
+            get {
+                return ((uint)(this["AdapterExitWaitTime"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://www.salesforce.com/services/Soap/u/23.0")]
+        [global::System.Configuration.SpecialSettingAttribute(global::System.Configuration.SpecialSetting.WebServiceUrl)]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        public string ZalleRia_SFDCServiceReference_SforceService {
+            get {
+                return ((string)(this["ZalleRia_SFDCServiceReference_SforceService"]));
+            }
+        }
+        
+        [global::System.Configuration.DefaultSettingValueAttribute("0")]
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        public int LogLevel {
+            get {
+                return ((int)(this["LogLevel"]));
+            }
+            set {
+                this["LogLevel"] = value;
+            }
+        }
+        
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        public string BrowserConnectorLogFile {
+            get {
+                return ((string)(this["BrowserConnectorLogFile"]));
+            }
+            set {
+                this["BrowserConnectorLogFile"] = value;
+            }
+        }
+        
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        public string CtiConnectorLogFile {
+            get {
+                return ((string)(this["CtiConnectorLogFile"]));
+            }
+            set {
+                this["CtiConnectorLogFile"] = value;
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("900000")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        public uint XhrTimeout {
+            get {
+                return ((uint)(this["XhrTimeout"]));
+            }
+        }
+    }
+}
