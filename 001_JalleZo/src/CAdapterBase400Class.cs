@@ -38,4 +38,8 @@ public class CAdapterBase400Class : IZalleRiaAdapter400, CAdapterBase400, _IZall
     [MethodImpl(MethodImplOptions.InternalCall)]
     [DispId(4)]
     public virtual extern void OnTimerEvent();
+
+    public virtual extern event _IZalleRiaAdapterEvents_UIRefreshEventHandler UIRefresh;
+
+    public virtual extern event _IZalleRiaAdapterEvents_UpdateTrayMenuEventHandler UpdateTrayMenu;
 }

@@ -29,4 +29,8 @@ public class CAdapterBaseClass : IZalleRiaAdapter, CAdapterBase, _IZalleRiaAdapt
     [DispId(3)]
     [return: MarshalAs(UnmanagedType.BStr)]
     public virtual extern string GetAdapterVersion();
+
+    public virtual extern event _IZalleRiaAdapterEvents_UIRefreshEventHandler UIRefresh;
+
+    public virtual extern event _IZalleRiaAdapterEvents_UpdateTrayMenuEventHandler UpdateTrayMenu;
 }

@@ -29,7 +29,9 @@ internal sealed class _IZalleRiaAdapterEvents_EventProvider : _IZalleRiaAdapterE
         this.m_aEventSinkHelpers = new ArrayList();
     }
 
-    public void add_UIRefresh(_IZalleRiaAdapterEvents_UIRefreshEventHandler value)
+    public event _IZalleRiaAdapterEvents_UIRefreshEventHandler UIRefresh
+    {
+    add
     {
         // Locking on this serializes subscription with removal, which can tear down the shared
         // connection point.
@@ -49,7 +51,7 @@ internal sealed class _IZalleRiaAdapterEvents_EventProvider : _IZalleRiaAdapterE
         }
     }
 
-    public void remove_UIRefresh(_IZalleRiaAdapterEvents_UIRefreshEventHandler value)
+    remove
     {
         lock (this)
         {
@@ -89,8 +91,11 @@ internal sealed class _IZalleRiaAdapterEvents_EventProvider : _IZalleRiaAdapterE
             }
         }
     }
+    }
 
-    public void add_UpdateTrayMenu(_IZalleRiaAdapterEvents_UpdateTrayMenuEventHandler value)
+    public event _IZalleRiaAdapterEvents_UpdateTrayMenuEventHandler UpdateTrayMenu
+    {
+    add
     {
         lock (this)
         {
@@ -106,7 +111,7 @@ internal sealed class _IZalleRiaAdapterEvents_EventProvider : _IZalleRiaAdapterE
         }
     }
 
-    public void remove_UpdateTrayMenu(_IZalleRiaAdapterEvents_UpdateTrayMenuEventHandler value)
+    remove
     {
         lock (this)
         {
@@ -141,6 +146,7 @@ internal sealed class _IZalleRiaAdapterEvents_EventProvider : _IZalleRiaAdapterE
                 while (num < count);
             }
         }
+    }
     }
 
     /// <summary>
