@@ -67,6 +67,22 @@ namespace BrowserConnector
             }
         }
 
+        public static void WriteLogEntry(TraceLevel level, String text, Exception e)
+        {
+            WriteLogEntry(toLogLevel(level), text, e);
+        }
+
+        public static void WriteLogEntry(TraceLevel level, String text)
+        {
+            WriteLogEntry(toLogLevel(level), text);
+        }
+
+        // Error, Warning and Info map onto LOW, MEDIUM and HIGH; Verbose is logged as HIGH.
+        private static int toLogLevel(TraceLevel level)
+        {
+            return Math.Min((int)level, LOGLEVEL_HIGH);
+        }
+
         public static void WriteLogEntry(int level, String text, Exception e)
         {
             StringBuilder textWithException = new StringBuilder();

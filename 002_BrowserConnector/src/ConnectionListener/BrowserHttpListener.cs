@@ -80,6 +80,17 @@ namespace BrowserConnector.ConnectionListener
             }
         }
 
+        public UpdateNotificationSender UpdateNotificationSender
+        {
+            get { return updateNotificationSender; }
+        }
+
+        public void Restart()
+        {
+            httpListener.Stop();
+            Start();
+        }
+
         public void Dispose()
         {
             updateNotificationSender.SendAdapterNotAvailable();

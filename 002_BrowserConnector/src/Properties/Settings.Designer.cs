@@ -76,11 +76,26 @@ namespace BrowserConnector.Properties {
         }
         
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("900000")]
         public uint XhrTimeout {
             get {
                 return ((uint)(this["XhrTimeout"]));
+            }
+            set {
+                this["XhrTimeout"] = value;
+            }
+        }
+        
+        /// <summary>
+        /// Managed adapter type ("Type, Assembly") created instead of the COM coclass; empty: the COM coclass.
+        /// </summary>
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        public string AdapterType {
+            get {
+                return ((string)(this["AdapterType"]));
             }
         }
     }
