@@ -8,6 +8,7 @@ using System.Security.Principal;
 using System.Runtime.InteropServices;
 
 using BrowserConnector.AdapterConnector;
+using CDCSFEExtensions = BrowserConnector.CDCSFE.CDCSFEExtensions;
 using BrowserConnector.ConnectionListener;
 using BrowserConnector.WebConnector;
 
@@ -45,12 +46,16 @@ namespace BrowserConnector
                         "Error", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return;
                 }
+                CDCSFEExtensions.PrepareLogging();
                 Logger.Initialize();
+                CDCSFEExtensions.LogProgramInfoAtStart();
+                CDCSFEExtensions.RefreshConfigData();
                 BrowserHttpListener browserHttpListener = new BrowserHttpListener();
 
                 Application.SetCompatibleTextRenderingDefault(false);
 
                 ZalleRiaForm form = new ZalleRiaForm(browserHttpListener);
+                CDCSFEExtensions.Initialize(form, browserHttpListener);
 
                 AdapterLink.Initialize(form);
 

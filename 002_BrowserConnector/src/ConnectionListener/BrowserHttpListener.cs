@@ -11,6 +11,7 @@ using Microsoft.Win32;
 using Timer = System.Timers.Timer;
 
 using BrowserConnector.AdapterConnector;
+using CDCSFEExtensions = BrowserConnector.CDCSFE.CDCSFEExtensions;
 using BrowserConnector.SFDCServiceReference;
 using BrowserConnector.WebConnector;
 
@@ -30,6 +31,7 @@ namespace BrowserConnector.ConnectionListener
         private HashSet<string> validSids;
         private String sessionId = String.Empty;
         private bool isConnectedWithAdapterDll = false;
+        private static readonly object requestNotValidLock = new object();
 
         public BrowserHttpListener()
         {
@@ -107,6 +109,7 @@ namespace BrowserConnector.ConnectionListener
             try
             {
                 HttpListenerContext context = httpListener.EndGetContext(result);
+                CDCSFEExtensions.OnProcessRequest(context);
                 HttpListenerRequest request = context.Request;
                 HttpListenerResponse response = context.Response;
 
@@ -180,6 +183,9 @@ namespace BrowserConnector.ConnectionListener
                     {
                         Logger.WriteLogEntry(Logger.LOGLEVEL_HIGH, "BrowserHttpListener.ProcessRequest: Ignore an invalid request from " + request.RemoteEndPoint);
                         Utils.DoResponse(response, String.Empty, HttpStatusCode.BadRequest, "Invalid Request");
+                        // The message box waits for the user, so it must not hold up the listener; one
+                        // box at a time, so the next one knows whether a minute has passed.
+                        ThreadPool.QueueUserWorkItem(delegate { lock (requestNotValidLock) CDCSFEExtensions.OnRequestNotValid(request, queryString); });
                         return;
                     }
                 }

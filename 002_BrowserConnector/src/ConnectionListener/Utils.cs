@@ -2,6 +2,8 @@ using System;
 using System.Net;
 using System.Text;
 
+using BrowserConnector.CDCSFE;
+
 namespace BrowserConnector.ConnectionListener
 {
     public static class Utils
@@ -23,6 +25,8 @@ namespace BrowserConnector.ConnectionListener
         {
             try
             {
+                CDCSFEExtensions.OnDoResponse(response, responseString, code, statusDesc);
+
                 response.StatusCode = (int)code;
                 response.StatusDescription = statusDesc;
                 byte[] buffer = Encoding.UTF8.GetBytes(responseString);
@@ -33,6 +37,7 @@ namespace BrowserConnector.ConnectionListener
             catch (Exception ex)
             {
                 Logger.WriteLogEntry(Logger.LOGLEVEL_LOW, "Utils.DoResponse: Cannot send the response.", ex);
+                CDCSFEExtensions.OnDoResponseError();
             }
         }
 
