@@ -105,6 +105,14 @@ namespace BrowserConnector.Tests
             Assert.Contains("VALUE=\"pbx1\"", xml);
             Assert.DoesNotContain("pbx2", xml);
             Assert.Contains("<COMMAND ID=\"DIAL\"><PARAMETERS><PARAMETER NAME=\"number\" VALUE=\"0815\" />", xml);
+            using (WebClient client = new WebClient())
+            {
+                client.Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
+                client.UploadString(ProgramFixture.Url + "/DIAL", "number=0816&sid=" + ProgramFixture.Sid);
+            }
+            Assert.Contains("VALUE=\"0816\"", program.Get("/?getXML=true&sid=" + ProgramFixture.Sid));
+            Assert.Equal(String.Empty, program.Get("/?sessionId=renewed&instance=na9&sid=" + ProgramFixture.Sid));
+            Assert.Contains("INSTANCE=\"na9\"", program.Get("/?getXML=true&sid=" + ProgramFixture.Sid));
         }
 
         [Fact]
@@ -141,6 +149,20 @@ namespace BrowserConnector.Tests
             Assert.Contains("MODE=\"widget\"", AdapterLink.GetXML());
             program.Get("/TESTEXITADAPTER?sid=" + ProgramFixture.Sid);
             Assert.Empty(program.Form.TrayMenu.Items);
+        }
+
+        [Fact]
+        public void InternetExplorerSessionEndsWhenNoWindowShowsSalesforce()
+        {
+            newSession("na5");
+            program.Get("/getCallCenterSettings?server=pbx1&sid=" + ProgramFixture.Sid);
+            using (WebClient client = new WebClient())
+            {
+                client.Headers[HttpRequestHeader.UserAgent] = "Mozilla/4.0 (compatible; MSIE 8.0)";
+                client.DownloadString(ProgramFixture.Url + "/?sfdcFrameOrigin=http://localhost:11201&sid=" + ProgramFixture.Sid);
+            }
+            Thread.Sleep(1500);
+            Assert.Equal("getCallCenterSettings", program.Get("/?getXML=true&sid=" + ProgramFixture.Sid));
         }
 
         [Fact]
@@ -280,6 +302,8 @@ namespace BrowserConnector.Tests
             set(Registry.CurrentUser, "LogTapi", "0");
             CDCSFEExtensions.PrepareLogging();
             Assert.Equal(Logger.LOGLEVEL_LOW, Properties.Settings.Default.LogLevel);
+            Registry.LocalMachine.OpenSubKey(profiles, true).SetValue("CDC", "NoPath");
+            Assert.False(CDCSFEExtensions.PrepareLogging());
         }
     }
 
