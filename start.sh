@@ -11,4 +11,4 @@ mono stubs/bin/Debug/net48/Stubs.exe 11100 demo-session &
 SALESFORCE=$!
 trap 'kill $SALESFORCE' EXIT
 cd "$OUT"
-MONO_IOMAP=all xvfb-run -a mono ZalleRia.exe
+MONO_IOMAP=all xvfb-run -a -s "-noreset" mono ZalleRia.exe
