@@ -36,6 +36,7 @@ namespace BrowserConnector.Tests
         {
             Properties.Settings.Default["AdapterType"] = typeof(CtiAdapterStub).AssemblyQualifiedName;
             Properties.Settings.Default["AdapterUrl"] = Url;
+            Properties.Settings.Default["SalesforceOrigins"] = "http://localhost:11201";
             Properties.Settings.Default["AdapterExitWaitTime"] = 500u;
             Properties.Settings.Default.XhrTimeout = 500;
             salesforce.Start();
@@ -90,6 +91,9 @@ namespace BrowserConnector.Tests
         {
             Assert.Contains("<script", program.Get("/?sfdcFrameOrigin=http://localhost:11201&sid=" + ProgramFixture.Sid));
             Assert.Throws<WebException>(() => program.Get("/?getXML=true&sid=unknown"));
+            // Without a session, a page from another origin still has its sid checked by Salesforce.
+            program.Get("/TESTEXITADAPTER?sid=" + ProgramFixture.Sid);
+            Assert.Contains("<script", program.Get("/?sfdcFrameOrigin=http://localhost:11203&sid=" + ProgramFixture.Sid));
         }
 
         [Fact]
@@ -97,12 +101,15 @@ namespace BrowserConnector.Tests
         {
             Assert.Equal("getCallCenterSettings", newSession("na1"));
             Assert.Equal("getCallCenterSettings", program.Get("/?getXML=true&sid=" + ProgramFixture.Sid));
-            program.Get("/getCallCenterSettings?server=pbx1&sid=" + ProgramFixture.Sid);
+            program.Get("/getCallCenterSettings?server=pbx1&prefix=%2B49&sid=" + ProgramFixture.Sid);
             program.Get("/getCallCenterSettings?server=pbx2&sid=" + ProgramFixture.Sid);
             program.Get("/DIAL?number=0815&sid=" + ProgramFixture.Sid);
+            WebException failed = Assert.Throws<WebException>(() => program.Get("/DIAL?0817&sid=" + ProgramFixture.Sid));
+            Assert.Equal(HttpStatusCode.InternalServerError, ((HttpWebResponse)failed.Response).StatusCode);
             string xml = program.Get("/?getXML=true&sid=" + ProgramFixture.Sid);
             Assert.Contains("INSTANCE=\"na1\"", xml);
             Assert.Contains("VALUE=\"pbx1\"", xml);
+            Assert.Contains("VALUE=\"+49\"", xml);
             Assert.DoesNotContain("pbx2", xml);
             Assert.Contains("<COMMAND ID=\"DIAL\"><PARAMETERS><PARAMETER NAME=\"number\" VALUE=\"0815\" />", xml);
             using (WebClient client = new WebClient())
@@ -171,8 +178,8 @@ namespace BrowserConnector.Tests
             HttpListenerResponse closed = closedResponse();
             int limit = CDCSFEExtensions.iMaxDoResponseErrors;
             CDCSFEExtensions.dtFirstDoResponseError = DateTime.MinValue;
-            // The first error opens the minute and is not counted.
-            for (int i = 0; i < limit; i++)
+            // The first error opens the minute and counts.
+            for (int i = 0; i < limit - 1; i++)
                 Utils.DoResponse(closed, "x");
             Assert.Equal(limit - 1, CDCSFEExtensions.iCountDoResponseErrors);
             Utils.DoResponse(closed, "x");

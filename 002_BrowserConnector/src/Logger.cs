@@ -12,7 +12,7 @@ namespace BrowserConnector
         public const int LOGLEVEL_MEDIUM = 2;
         public const int LOGLEVEL_LOW = 1;
 
-        private static Object loggerLock;
+        private static Object loggerLock = new Object();
 
         private static String logFileName;
         private static int logLevel;

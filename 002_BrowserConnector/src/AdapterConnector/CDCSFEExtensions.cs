@@ -102,6 +102,7 @@ namespace BrowserConnector.AdapterConnector
                     // This throws if the CDC value is missing, because GetValue returns null. The
                     // catch then turns that into an empty product name.
                     string sCdcPath = (string)k.GetValue("CDC");
+                    k.Close();
                     // Only the last path segment is used. For example, "Software\X\Prod" gives
                     // "Prod", which becomes the folder name under Documents.
                     int iLastSlash = sCdcPath.LastIndexOf('\\');
@@ -276,11 +277,11 @@ namespace BrowserConnector.AdapterConnector
                 {
                     bool writable = true;
                     RegistryKey cdckey = Registry.CurrentUser.OpenSubKey(sKeyPath, writable);
-                    // Values are written as DWORD and string. The key is left open and not
-                    // disposed.
+                    // Values are written as DWORD and string; then the key is closed.
                     cdckey.SetValue("LogLevel", iLogLevel);
                     cdckey.SetValue("BrowserConnectorLogFile", sBrowserConnectorLogFile);
                     cdckey.SetValue("CtiConnectorLogFile", sCtiConnectorLogFile);                    
+                    cdckey.Close();
                 }
                 else
                 {
@@ -390,10 +391,9 @@ namespace BrowserConnector.AdapterConnector
                 DateTime dtFirst = dtFirstDoResponseError;
                 if (dtFirst.AddMinutes(1) < DateTime.Now)
                 {
-                    // Resetting to 0 after incrementing means the error that opens a new window is
-                    // not counted. With the default of 10, a restart needs ten more errors within
-                    // that minute, eleven in all.
-                    iCountDoResponseErrors = 0;
+                    // The error that opens a new window is its first. With the default of 10, a
+                    // restart needs ten errors within that minute.
+                    iCountDoResponseErrors = 1;
                     dtFirstDoResponseError = DateTime.Now;
                 }
 
@@ -493,9 +493,8 @@ namespace BrowserConnector.AdapterConnector
             string sAssemblyVersion = string.Empty;
             string sAssemblyFileVersion = string.Empty;
 
-            // System.Version is not an attribute type, so this lookup is expected to find nothing,
-            // and the assembly version is logged as empty.
-            customAttributes = (object[])thisExe.GetCustomAttributes(typeof(System.Version), true);
+            // The assembly version is no custom attribute; it is read from the assembly's name.
+            customAttributes = new object[] { thisExe.GetName().Version };
             if (customAttributes != null && customAttributes.Length > 0 && customAttributes[0] != null)
             {
                 sAssemblyVersion = (customAttributes[0] as Version).ToString();
@@ -569,7 +568,7 @@ namespace BrowserConnector.AdapterConnector
         }
 
         /// <summary>
-        /// The hive helpers open subkeys read-only and do not dispose them. A null result from
+        /// The hive helpers open subkeys read-only and close them again. A null result from
         /// OpenSubKey means "missing".
         /// </summary>
         private class CDCSFERegTools
@@ -615,6 +614,7 @@ namespace BrowserConnector.AdapterConnector
                 RegistryKey kk = key.OpenSubKey(sSubkey);
                 if (kk == null)
                     return false;
+                kk.Close();
                 return true;
             }
 
@@ -640,6 +640,7 @@ namespace BrowserConnector.AdapterConnector
                     {
                         bValueExist = false;
                     }
+                    k.Close();
                 }
 
                 return bValueExist;
@@ -669,6 +670,7 @@ namespace BrowserConnector.AdapterConnector
                     {
                         sValue = null;
                     }
+                    k.Close();
                 }
 
                 return sValue;

@@ -87,6 +87,7 @@ namespace BrowserConnector.CDCSFE
 					RegistryKey rk = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(basePath);
 
 					string sProductfolder = (string)rk.GetValue("CDC");
+					rk.Close();
 
 					// Only the text after the last backslash is used. For example
 					// "...\Profiles\Foo" gives "Foo". A value without a backslash gives an empty
@@ -252,6 +253,7 @@ namespace BrowserConnector.CDCSFE
 					rk.SetValue("LogLevel", iLogLevel);
 					rk.SetValue("BrowserConnectorLogFile", sBrowserConnectorLogFile);
 					rk.SetValue("CtiConnectorLogFile", sCtiConnectorLogFile);
+					rk.Close();
 				}
 
 				Properties.Settings.Default.LogLevel = iLogLevel;
@@ -356,12 +358,12 @@ namespace BrowserConnector.CDCSFE
 			{
 				iCountDoResponseErrors++;
 				// The window is fixed, not sliding: once a minute has passed since the first
-				// counted error, the counter restarts at zero (the error just counted is dropped)
-				// and the timestamp moves to now. With the default limit of 10, ten errors must
-				// fall within one minute of the first to trigger a restart.
+				// counted error, the counter restarts with the error just counted and the
+				// timestamp moves to now. With the default limit of 10, ten errors within one
+				// minute of the first trigger a restart.
 				if (dtFirstDoResponseError.AddMinutes(1) < DateTime.Now)
 				{
-					iCountDoResponseErrors = 0;
+					iCountDoResponseErrors = 1;
 					dtFirstDoResponseError = DateTime.Now;
 				}
 
@@ -477,9 +479,8 @@ namespace BrowserConnector.CDCSFE
 
 			string SoftwareVers = string.Empty;
 
-			// Reading System.Version as a custom attribute type normally yields nothing, so the
-			// assembly version is then logged as empty.
-			cusVers = ass.GetCustomAttributes(typeof(System.Version), true);
+			// The assembly version is no custom attribute; it is read from the assembly's name.
+			cusVers = new object[] { ass.GetName().Version };
 			if ((cusVers != null) && (cusVers.Length > 0) && (cusVers[0] != null))
 			{
 				System.Version thisAttr = cusVers[0] as System.Version;
@@ -828,7 +829,7 @@ namespace BrowserConnector.CDCSFE
 
 
 			/// <summary>
-			/// Keys opened here are not disposed by these helpers.
+			/// Keys opened here are closed again by these helpers.
 			/// </summary>
 			public static bool SubKeyExist(RegistryHive hk, string sSubkey)
 			{
@@ -838,7 +839,10 @@ namespace BrowserConnector.CDCSFE
 				if (rk == null)
 					return false;
 				else
+				{
+					rk.Close();
 					return true;
+				}
 			}
 
 			public static bool ValueExist(RegistryHive hk, string sRegPath, String sSettingName)
@@ -861,6 +865,7 @@ namespace BrowserConnector.CDCSFE
 					{
 						bReturn = false;
 					}
+					rk.Close();
 				}
 				return bReturn;
 			}
@@ -885,6 +890,7 @@ namespace BrowserConnector.CDCSFE
 					{
 						sReturn = null;
 					}
+					rk.Close();
 				}
 				return sReturn;
 			}

@@ -102,16 +102,19 @@ namespace BrowserConnector.ConnectionListener
 
             adapterExitTimer.Dispose();
             ieInstanceMonitorTimer.Dispose();
+            httpListener.Close();
+            GC.SuppressFinalize(this);
         }
 
         private void ProcessRequest(IAsyncResult result)
         {
+            HttpListenerResponse response = null;
             try
             {
                 HttpListenerContext context = httpListener.EndGetContext(result);
                 CDCSFEExtensions.OnProcessRequest(context);
                 HttpListenerRequest request = context.Request;
-                HttpListenerResponse response = context.Response;
+                response = context.Response;
 
                 NameValueCollection queryString = getQueryStringFromRequest(request);
                 string uri = request.RawUrl.ToString();
@@ -125,7 +128,7 @@ namespace BrowserConnector.ConnectionListener
                     // The sfdcFrameOrigin may be REALLY weird and throw exception while creating URL, so we use TryCreate() to avoid it.
                     string origin = queryString.Get("sfdcFrameOrigin") + "/services/Soap/u/23.0";
                     Uri uriResult;
-                    if (Uri.TryCreate(origin, UriKind.Absolute, out uriResult))
+                    if (Uri.TryCreate(origin, UriKind.Absolute, out uriResult) && isSalesforceOrigin(uriResult))
                     {
                         sForceBinding.Url = origin;
                         Logger.WriteLogEntry(Logger.LOGLEVEL_HIGH, getDiagnostic(request, true));
@@ -248,6 +251,8 @@ namespace BrowserConnector.ConnectionListener
             catch (Exception ex)
             {
                 Logger.WriteLogEntry(Logger.LOGLEVEL_HIGH, "BrowserHttpListener.ProcessRequest: ", ex);
+                if (response != null)
+                    Utils.DoResponse(response, String.Empty, HttpStatusCode.InternalServerError, "Internal Server Error");
             }
             finally
             {
@@ -300,8 +305,12 @@ namespace BrowserConnector.ConnectionListener
             if (sid == null)
                 return false;
 
-            if (validSids.Contains(sid))
-                return true;
+            // The exit timers clear the set on another thread.
+            lock (validSids)
+            {
+                if (validSids.Contains(sid))
+                    return true;
+            }
 
             // Verify whether the SID is valid or not by calling a standard API.
             sForceBinding.SessionHeaderValue = new SessionHeader { sessionId = sid };
@@ -319,8 +328,25 @@ namespace BrowserConnector.ConnectionListener
                 return false;
             }
 
-            validSids.Add(sid);
+            lock (validSids)
+            {
+                validSids.Add(sid);
+            }
             return true;
+        }
+
+        // Only a Salesforce page may choose where session ids are checked: its origin must be one of
+        // the setting SalesforceOrigins, or a subdomain of one, with the same scheme and port.
+        private static bool isSalesforceOrigin(Uri origin)
+        {
+            foreach (string allowed in BrowserConnector.Properties.Settings.Default.SalesforceOrigins.Split(' '))
+            {
+                Uri allowedUri;
+                if (Uri.TryCreate(allowed, UriKind.Absolute, out allowedUri) && origin.Scheme == allowedUri.Scheme && origin.Port == allowedUri.Port &&
+                    (origin.Host == allowedUri.Host || origin.Host.EndsWith("." + allowedUri.Host)))
+                    return true;
+            }
+            return false;
         }
 
         private void sendCommand(HttpListenerRequest request, NameValueCollection queryString)
@@ -376,7 +402,10 @@ namespace BrowserConnector.ConnectionListener
             this.ieInstanceMonitorTimer.Stop();
             this.sessionId = String.Empty;
             this.isConnectedWithAdapterDll = false;
-            validSids.Clear();
+            lock (validSids)
+            {
+                validSids.Clear();
+            }
             AdapterLink.SendCommand("EXIT");
             AdapterLink.UpdateTrayMenu(String.Empty);
             AdapterLink.SetAdapterLink();
@@ -406,7 +435,7 @@ namespace BrowserConnector.ConnectionListener
                 var parameters = new Dictionary<string, string>();
                 foreach (string key in queryString.AllKeys)
                 {
-                    parameters.Add(System.Web.HttpUtility.UrlDecode(key), System.Web.HttpUtility.UrlDecode(queryString.Get(key)));
+                    parameters.Add(key, queryString.Get(key));
                 }
                 AdapterLink.SendCommand("CONNECT", parameters);
                 this.isConnectedWithAdapterDll = true;

@@ -88,6 +88,18 @@ namespace BrowserConnector.Properties {
         }
         
         /// <summary>
+        /// Origins (each with its subdomains, separated by spaces) whose pages may set where session ids are checked.
+        /// </summary>
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://salesforce.com https://force.com")]
+        public string SalesforceOrigins {
+            get {
+                return ((string)(this["SalesforceOrigins"]));
+            }
+        }
+        
+        /// <summary>
         /// Managed adapter type ("Type, Assembly") created instead of the COM coclass; empty: the COM coclass.
         /// </summary>
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
