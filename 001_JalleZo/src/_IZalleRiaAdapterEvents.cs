@@ -1,7 +1,6 @@
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
-#nullable disable
 namespace JalleZo
 {
     /// <summary>

@@ -60,22 +60,22 @@ internal sealed class _IZalleRiaAdapterEvents_EventProvider : _IZalleRiaAdapterE
                 return;
             }
             int count = this.m_aEventSinkHelpers.Count;
-            int num = 0;
+            int index = 0;
             if (0 < count)
             {
                 do
                 {
-                    _IZalleRiaAdapterEvents_SinkHelper sinkHelper = (_IZalleRiaAdapterEvents_SinkHelper)this.m_aEventSinkHelpers[num];
+                    _IZalleRiaAdapterEvents_SinkHelper sinkHelper = (_IZalleRiaAdapterEvents_SinkHelper)this.m_aEventSinkHelpers[index];
                     // Only the first sink whose delegate equals the handler is removed; a handler
                     // added twice needs two removals.
                     if (sinkHelper.m_UIRefreshDelegate == null || !sinkHelper.m_UIRefreshDelegate.Equals(value))
                     {
-                        num++;
+                        index++;
                         continue;
                     }
                     // The sink leaves the list before Unadvise, so if Unadvise throws the list no
                     // longer holds it.
-                    this.m_aEventSinkHelpers.RemoveAt(num);
+                    this.m_aEventSinkHelpers.RemoveAt(index);
                     this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
                     // count is the size before removal, so count 1 means the list is now empty and
                     // the connection point is released; the next add calls Init again.
@@ -87,7 +87,7 @@ internal sealed class _IZalleRiaAdapterEvents_EventProvider : _IZalleRiaAdapterE
                     }
                     break;
                 }
-                while (num < count);
+                while (index < count);
             }
         }
     }
@@ -120,20 +120,20 @@ internal sealed class _IZalleRiaAdapterEvents_EventProvider : _IZalleRiaAdapterE
                 return;
             }
             int count = this.m_aEventSinkHelpers.Count;
-            int num = 0;
+            int index = 0;
             if (0 < count)
             {
                 do
                 {
-                    _IZalleRiaAdapterEvents_SinkHelper sinkHelper = (_IZalleRiaAdapterEvents_SinkHelper)this.m_aEventSinkHelpers[num];
+                    _IZalleRiaAdapterEvents_SinkHelper sinkHelper = (_IZalleRiaAdapterEvents_SinkHelper)this.m_aEventSinkHelpers[index];
                     // Sinks holding only a refresh delegate are skipped here, as refresh removal
                     // skips tray-menu sinks.
                     if (sinkHelper.m_UpdateTrayMenuDelegate == null || !sinkHelper.m_UpdateTrayMenuDelegate.Equals(value))
                     {
-                        num++;
+                        index++;
                         continue;
                     }
-                    this.m_aEventSinkHelpers.RemoveAt(num);
+                    this.m_aEventSinkHelpers.RemoveAt(index);
                     this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
                     if (count <= 1)
                     {
@@ -143,7 +143,7 @@ internal sealed class _IZalleRiaAdapterEvents_EventProvider : _IZalleRiaAdapterE
                     }
                     break;
                 }
-                while (num < count);
+                while (index < count);
             }
         }
     }

@@ -1,6 +1,5 @@
 using System.Runtime.InteropServices;
 
-#nullable disable
 namespace JalleZo
 {
     /// <summary>
