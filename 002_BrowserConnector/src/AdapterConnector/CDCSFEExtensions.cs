@@ -259,17 +259,17 @@ namespace BrowserConnector.AdapterConnector
             bool result = true;
             try
             {
-                int iLogLevel = 1;
+                int iLogLevel = Logger.LOGLEVEL_LOW;
                 string sBrowserConnectorLogFile = sLogDirectory + @"browser_connector.log";
                 string sCtiConnectorLogFile = sLogDirectory + @"cti_connector.log";
 
                 if (IsCdcLoggingEnabled())
                 {
-                    iLogLevel = 3;
+                    iLogLevel = Logger.LOGLEVEL_HIGH;
                 }
                 else
                 {
-                    iLogLevel = 1;
+                    iLogLevel = Logger.LOGLEVEL_LOW;
                 }
 
                 string sKeyPath = @"Software\Salesforce.com\CTI";
@@ -387,9 +387,8 @@ namespace BrowserConnector.AdapterConnector
                 iCountDoResponseErrors = iCountDoResponseErrors + 1;
                 // The window is one minute from the first error. Since dtFirstDoResponseError
                 // starts at DateTime.MinValue, the very first call always resets the window and
-                // the count to 0.
-                DateTime dtFirst = dtFirstDoResponseError;
-                if (dtFirst.AddMinutes(1) < DateTime.Now)
+                // the count to 1.
+                if (dtFirstDoResponseError.AddMinutes(1) < DateTime.Now)
                 {
                     // The error that opens a new window is its first. With the default of 10, a
                     // restart needs ten errors within that minute.
@@ -455,13 +454,13 @@ namespace BrowserConnector.AdapterConnector
             // logged as the bare number.
             switch (BrowserConnector.Properties.Settings.Default.LogLevel)
             {
-                case 1:
+                case Logger.LOGLEVEL_LOW:
                     sLogLevel = "Low";
                     break;
-                case 2:
+                case Logger.LOGLEVEL_MEDIUM:
                     sLogLevel = "Medium";
                     break;
-                case 3:
+                case Logger.LOGLEVEL_HIGH:
                     sLogLevel = "High";
                     break;
                 default:
@@ -480,7 +479,7 @@ namespace BrowserConnector.AdapterConnector
 
             // These lines are written at Error level, presumably so they appear even at the lowest
             // log level.
-            Logger.WriteLogEntry(TraceLevel.Error, string.Format("Logging data:"));
+            Logger.WriteLogEntry(TraceLevel.Error, "Logging data:");
             Logger.WriteLogEntry(TraceLevel.Error, string.Format("  Loglevel: {0}", sLogLevel));
             Logger.WriteLogEntry(TraceLevel.Error, string.Format("  Cti connector log file: {0}", BrowserConnector.Properties.Settings.Default.CtiConnectorLogFile));
             Logger.WriteLogEntry(TraceLevel.Error, string.Format("  Browser connector log file: {0}", BrowserConnector.Properties.Settings.Default.BrowserConnectorLogFile));
@@ -494,17 +493,9 @@ namespace BrowserConnector.AdapterConnector
             string sAssemblyFileVersion = string.Empty;
 
             // The assembly version is no custom attribute; it is read from the assembly's name.
-            customAttributes = new object[] { thisExe.GetName().Version };
-            if (customAttributes != null && customAttributes.Length > 0 && customAttributes[0] != null)
-            {
-                sAssemblyVersion = (customAttributes[0] as Version).ToString();
-            }
-            else
-            {
-                sAssemblyVersion = string.Empty;
-            }
+            sAssemblyVersion = thisExe.GetName().Version.ToString();
 
-            customAttributes = (object[])thisExe.GetCustomAttributes(typeof(System.Reflection.AssemblyFileVersionAttribute), true);
+            customAttributes = thisExe.GetCustomAttributes(typeof(System.Reflection.AssemblyFileVersionAttribute), true);
             if (customAttributes != null && customAttributes.Length > 0 && customAttributes[0] != null)
             {
                 // AssemblyFileVersionAttribute is shown only when the assembly declares it.
@@ -516,7 +507,7 @@ namespace BrowserConnector.AdapterConnector
                 sAssemblyFileVersion = string.Empty;
             }
 
-            Logger.WriteLogEntry(TraceLevel.Error, string.Format("Version data:"));
+            Logger.WriteLogEntry(TraceLevel.Error, "Version data:");
             Logger.WriteLogEntry(TraceLevel.Error, string.Format("  Assembly version: {0}", sAssemblyVersion));
             Logger.WriteLogEntry(TraceLevel.Error, string.Format("  File version: {0}", sAssemblyFileVersion));
 
@@ -579,29 +570,29 @@ namespace BrowserConnector.AdapterConnector
                 switch (hk)
                 {
                     case RegistryHive.ClassesRoot:
-                        key = Registry.ClassesRoot; ;
+                        key = Registry.ClassesRoot;
                         break;
                     case RegistryHive.CurrentConfig:
-                        key = Registry.CurrentConfig; ;
+                        key = Registry.CurrentConfig;
                         break;
                     case RegistryHive.CurrentUser:
-                        key = Registry.CurrentUser; ;
+                        key = Registry.CurrentUser;
                         break;
                     case RegistryHive.DynData:
-                        key = Registry.DynData; ;
+                        key = Registry.DynData;
                         break;
                     case RegistryHive.LocalMachine:
-                        key = Registry.LocalMachine; ;
+                        key = Registry.LocalMachine;
                         break;
                     case RegistryHive.PerformanceData:
-                        key = Registry.PerformanceData; ;
+                        key = Registry.PerformanceData;
                         break;
                     case RegistryHive.Users:
-                        key = Registry.Users; ;
+                        key = Registry.Users;
                         break;
                     // Hive values that are not listed fall back to CurrentUser.
                     default:
-                        key = Registry.CurrentUser; ;
+                        key = Registry.CurrentUser;
                         break;
                 }
 

@@ -228,18 +228,18 @@ namespace BrowserConnector.CDCSFE
 			{
 				// Level 3 when the "LogTapi" setting is set to anything other than "0", otherwise
 				// level 1.
-				int iLogLevel = 1;
+				int iLogLevel = Logger.LOGLEVEL_LOW;
 
 				string sBrowserConnectorLogFile = sLogDirectory + @"browser_connector.log";
 				string sCtiConnectorLogFile = sLogDirectory + @"cti_connector.log";
 
 				if (IsCdcLoggingEnabled())
 				{
-					iLogLevel = 3;
+					iLogLevel = Logger.LOGLEVEL_HIGH;
 				}
 				else
 				{
-					iLogLevel = 1;
+					iLogLevel = Logger.LOGLEVEL_LOW;
 				}
 
 				string sRegPath = "Software\\Salesforce.com\\CTI";
@@ -447,13 +447,13 @@ namespace BrowserConnector.CDCSFE
 			string sLogLevel = string.Empty;
 			switch (Properties.Settings.Default.LogLevel)
 			{
-				case 1:
+				case Logger.LOGLEVEL_LOW:
 					sLogLevel = "Low";
 					break;
-				case 2:
+				case Logger.LOGLEVEL_MEDIUM:
 					sLogLevel = "Medium";
 					break;
-				case 3:
+				case Logger.LOGLEVEL_HIGH:
 					sLogLevel = "High";
 					break;
 				default:
@@ -480,16 +480,7 @@ namespace BrowserConnector.CDCSFE
 			string SoftwareVers = string.Empty;
 
 			// The assembly version is no custom attribute; it is read from the assembly's name.
-			cusVers = new object[] { ass.GetName().Version };
-			if ((cusVers != null) && (cusVers.Length > 0) && (cusVers[0] != null))
-			{
-				System.Version thisAttr = cusVers[0] as System.Version;
-				SoftwareVers = thisAttr.ToString();
-			}
-			else
-			{
-				SoftwareVers = string.Empty;
-			}
+			SoftwareVers = ass.GetName().Version.ToString();
 
 			string FileVers = string.Empty;
 
@@ -941,19 +932,19 @@ namespace BrowserConnector.CDCSFE
 				}
 				catch (ArgumentNullException e)
 				{
-					Logger.WriteLogEntry(1, "There was a ArgumentNullException getting text " + sTextCode + " from resource. Message. " + e.Message, e);
+					Logger.WriteLogEntry(Logger.LOGLEVEL_LOW, "There was a ArgumentNullException getting text " + sTextCode + " from resource. Message. " + e.Message, e);
 				}
 				catch (InvalidOperationException e)
 				{
-					Logger.WriteLogEntry(1, "There was a InvalidOperationException getting text " + sTextCode + " from resource. Message. " + e.Message, e);
+					Logger.WriteLogEntry(Logger.LOGLEVEL_LOW, "There was a InvalidOperationException getting text " + sTextCode + " from resource. Message. " + e.Message, e);
 				}
 				catch (MissingManifestResourceException e)
 				{
-					Logger.WriteLogEntry(1, "There was a MissingManifestResourceException getting text " + sTextCode + " from resource. Message. " + e.Message, e);
+					Logger.WriteLogEntry(Logger.LOGLEVEL_LOW, "There was a MissingManifestResourceException getting text " + sTextCode + " from resource. Message. " + e.Message, e);
 				}
 				catch (Exception e)
 				{
-					Logger.WriteLogEntry(1, "Unexpected error getting text " + sTextCode + " from resource. Message. " + e.Message, e);
+					Logger.WriteLogEntry(Logger.LOGLEVEL_LOW, "Unexpected error getting text " + sTextCode + " from resource. Message. " + e.Message, e);
 				}
 				return sText;
 			}
@@ -977,9 +968,7 @@ namespace BrowserConnector.CDCSFE
 			public static string GetMessage(int errorCode)
 			{
 				string returnString = "";
-				int intError = errorCode;
-
-				switch (intError)
+				switch (errorCode)
 				{
 					case ERROR_80040111:
 						{
@@ -1035,14 +1024,14 @@ namespace BrowserConnector.CDCSFE
 			/// appear only at level 3, while important, warning and error lines appear at level 1
 			/// and up.
 			/// </summary>
-			private const int LOGLEVEL_DEBUG = 3;
+			private const int LOGLEVEL_DEBUG = Logger.LOGLEVEL_HIGH;
 
-			private const int LOGLEVEL_INFORMATION = 3;
+			private const int LOGLEVEL_INFORMATION = Logger.LOGLEVEL_HIGH;
 
-			private const int LOGLEVEL_INFORMATION_IMPORTANT = 1;
+			private const int LOGLEVEL_INFORMATION_IMPORTANT = Logger.LOGLEVEL_LOW;
 
-			private const int LOGLEVEL_WARNING = 1;
-			private const int LOGLEVEL_ERROR = 1;
+			private const int LOGLEVEL_WARNING = Logger.LOGLEVEL_LOW;
+			private const int LOGLEVEL_ERROR = Logger.LOGLEVEL_LOW;
 
 			#endregion Constants
 
@@ -1055,7 +1044,7 @@ namespace BrowserConnector.CDCSFE
 			}
 			private static void Log(int iLogLevel, string sLogLevel, string sMessage)
 			{
-				Log(iLogLevel, sLogLevel, sMessage, (Exception)null);
+				Log(iLogLevel, sLogLevel, sMessage, null);
 			}
 
 			/// <summary>
@@ -1073,11 +1062,11 @@ namespace BrowserConnector.CDCSFE
 					{
 						if (e == null)
 						{
-							Logger.WriteLogEntry(1, _sbLogBuffer.ToString());
+							Logger.WriteLogEntry(Logger.LOGLEVEL_LOW, _sbLogBuffer.ToString());
 						}
 						else
 						{
-							Logger.WriteLogEntry(1, _sbLogBuffer.ToString(), e);
+							Logger.WriteLogEntry(Logger.LOGLEVEL_LOW, _sbLogBuffer.ToString(), e);
 						}
 						_sbLogBuffer = new System.Text.StringBuilder();
 					}

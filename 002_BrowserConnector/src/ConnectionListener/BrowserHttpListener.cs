@@ -117,7 +117,7 @@ namespace BrowserConnector.ConnectionListener
                 response = context.Response;
 
                 NameValueCollection queryString = getQueryStringFromRequest(request);
-                string uri = request.RawUrl.ToString();
+                string uri = request.RawUrl;
                 string agent = request.UserAgent;
 
                 bool isIe = (agent != null && agent.Contains("MSIE"));
