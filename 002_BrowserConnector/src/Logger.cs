@@ -21,8 +21,6 @@ namespace BrowserConnector
 
         public static void Initialize()
         {
-            loggerLock = new Object();
-
             // Load the log settings for the first time
             refreshLogSettings();
         }
